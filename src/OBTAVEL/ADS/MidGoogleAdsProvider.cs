@@ -1,0 +1,38 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+
+namespace OBTAVEL.ADS {
+	/// <summary>
+	/// A base provider variant that reads banner and interstitial ids from the MIDGAD keys and
+	/// reports AdNetwork.MidGAD. Rewarded still uses the base key.
+	/// </summary>
+	public class MidGoogleAdsProvider : GoogleAdsProvider {
+		private const string banner_param = "MIDGAD_BANNER_ID";
+
+		private const string interstitial_param = "MIDGAD_INTERSTITIAL_ID";
+
+		private string[] necessary_params = new string[2]
+		{
+			"MIDGAD_BANNER_ID",
+			"MIDGAD_INTERSTITIAL_ID"
+		};
+
+		private AdNetwork net = AdNetwork.MidGAD;
+
+		public override AdNetwork GetNetworkType() {
+			return this.net;
+		}
+
+		protected override string GetBannerParam() {
+			return "MIDGAD_BANNER_ID";
+		}
+
+		protected override string GetInterstitialParam() {
+			return "MIDGAD_INTERSTITIAL_ID";
+		}
+
+		public override string[] GetNecessaryParams() {
+			return this.necessary_params;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace OBTAVEL
+{
+    public class PauseToggleButton : ButtonClickHandler
+    {
+        protected override void OnButtonClick()
+        {
+            PauseManager.TogglePause();
+        }
+    }
+}

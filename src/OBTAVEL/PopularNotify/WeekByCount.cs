@@ -1,0 +1,8 @@
+using System;
+
+namespace OBTAVEL.PopularNotify {
+    [Serializable]
+    public struct WeekByCount  {
+        public byte[] day;
+    }
+}
