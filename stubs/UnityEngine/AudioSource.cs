@@ -58,16 +58,16 @@ namespace UnityEngine
             startClock = Time.unscaledTime;
         }
 
-        // Starts the clip from the beginning.
+        // Starts the clip: from the position `time` was set to while stopped, else from the beginning.
         public void Play()
         {
             if (clip == null)
             {
                 return;
             }
+            Rebase(playing ? 0f : startTime);
             playing = true;
             paused = false;
-            Rebase(0f);
             if (!active.Contains(this))
             {
                 active.Add(this);

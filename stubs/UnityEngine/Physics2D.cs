@@ -1,7 +1,7 @@
 // Stand-in for Unity's 2D physics (engine not available here): Collider2D, BoxCollider2D (axis-aligned),
 // CircleCollider2D, RaycastHit2D and Physics2D.Raycast, plus the trigger step the engine calls each frame
 // (a pair of colliders, at least one a trigger, that starts to overlap sends OnTriggerEnter2D to both).
-// Shapes are placed at transform.position + offset, scaled by the parents' local scales; rotation is ignored.
+// Shapes are placed at transform.position + offset, scaled by the object's world scale; rotation is ignored.
 using System;
 using System.Collections.Generic;
 
@@ -12,16 +12,11 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
 
-        // World scale from the local scales up the parent chain (x, y).
+        // World scale (x, y) of the object.
         internal Vector2 WorldScale()
         {
-            float sx = 1f, sy = 1f;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                sx *= t.localScale.x;
-                sy *= t.localScale.y;
-            }
-            return new Vector2(Math.Abs(sx), Math.Abs(sy));
+            Vector3 s = transform.lossyScale;
+            return new Vector2(Math.Abs(s.x), Math.Abs(s.y));
         }
 
         internal Vector2 WorldCenter()
