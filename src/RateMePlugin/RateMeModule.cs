@@ -380,7 +380,7 @@ namespace RateMePlugin
                 {
                     if(show)
                     {
-                        if(rate_scene == OBTAVEL.Scenes.start)
+                        if(rate_scene == OBTAVEL.Scenes.None)
                         {
                             Debug.LogError("RateMeModule: no scene defined.");
                         }
