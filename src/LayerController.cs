@@ -6,7 +6,7 @@ public class LayerController : MonoBehaviour
 {
     public float updateIntencity = 0.5f;
 
-    List<LayerWorker> list_LayerElements = new List<LayerWorker>();
+    public List<LayerWorker> list_LayerElements = new List<LayerWorker>();
     // Use this for initialization
     void Start()
     {
