@@ -76,15 +76,12 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class BannerView
+    // What every ad format shares: its ad unit id, the load answered on a later frame, and the events.
+    public abstract class LoadedAd
     {
-        readonly string adUnitId;
-        readonly AdSize size;
-        AdPosition position;
-        bool loaded;
-        bool visible = true;        // a loaded banner appears unless hidden
-        bool onScreen;
-        bool destroyed;
+        protected string adUnitId;
+        protected bool loaded;
+        protected bool destroyed;
         int loads;
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -93,14 +90,8 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
-        {
-            this.adUnitId = adUnitId;
-            size = adSize;
-            this.position = position;
-        }
-
-        public void LoadAd(AdRequest request)
+        // Only the latest request of a live ad is answered.
+        protected void Request()
         {
             int load = ++loads;
             string error = AdService.LoadError(adUnitId);
@@ -114,13 +105,61 @@ namespace GoogleMobileAds.Api
                 if (loaded)
                 {
                     OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                    UpdateScreen();
+                    Loaded();
                 }
                 else
                 {
                     OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });
                 }
             });
+        }
+
+        protected virtual void Loaded()
+        {
+        }
+
+        // Shows a loaded full-screen ad once (the SDK ignores Show before the load answered).
+        protected bool Open(string what)
+        {
+            if (!loaded || destroyed)
+            {
+                return false;
+            }
+            loaded = false;
+            Engine.Print("[ads] " + what + " shown (" + adUnitId + ")");
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+
+        protected void Close(string what)
+        {
+            Engine.Print("[ads] " + what + " closed (" + adUnitId + ")");
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class BannerView : LoadedAd
+    {
+        readonly AdSize size;
+        AdPosition position;
+        bool visible = true;        // a loaded banner appears unless hidden
+        bool onScreen;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            this.adUnitId = adUnitId;
+            size = adSize;
+            this.position = position;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            Request();
+        }
+
+        protected override void Loaded()
+        {
+            UpdateScreen();
         }
 
         public void Show()
@@ -167,19 +206,8 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class InterstitialAd
+    public class InterstitialAd : LoadedAd
     {
-        readonly string adUnitId;
-        bool loaded;
-        bool destroyed;
-        int loads;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
-
         public InterstitialAd(string adUnitId)
         {
             this.adUnitId = adUnitId;
@@ -187,38 +215,15 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            int load = ++loads;
-            string error = AdService.LoadError(adUnitId);
-            AdService.Later(() =>
-            {
-                if (destroyed || load != loads)
-                {
-                    return;
-                }
-                loaded = error == null;
-                if (loaded)
-                {
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });
-                }
-            });
+            Request();
         }
 
-        // Shows a loaded ad once (the SDK ignores Show before the load answered).
         public void Show()
         {
-            if (!loaded || destroyed)
+            if (Open("Interstitial"))
             {
-                return;
+                Close("Interstitial");
             }
-            loaded = false;
-            Engine.Print("[ads] Interstitial shown (" + adUnitId + ")");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            Engine.Print("[ads] Interstitial closed (" + adUnitId + ")");
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
         public void Destroy()
@@ -232,30 +237,21 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : LoadedAd
     {
         static RewardBasedVideoAd instance;
 
-        string adUnitId;
-        bool loaded;
-        bool retired;               // dropped by Engine.Reset
-        int loads;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
 
         static RewardBasedVideoAd()
         {
+            // Engine.Reset retires the singleton: its pending answers are dropped.
             Engine.OnReset += () =>
             {
                 if (instance != null)
                 {
-                    instance.retired = true;
+                    instance.destroyed = true;
                 }
                 instance = null;
             };
@@ -273,41 +269,19 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request, string adUnitId)
         {
             this.adUnitId = adUnitId;
-            int load = ++loads;
-            string error = AdService.LoadError(adUnitId);
-            AdService.Later(() =>
-            {
-                if (retired || load != loads)
-                {
-                    return;
-                }
-                loaded = error == null;
-                if (loaded)
-                {
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });
-                }
-            });
+            Request();
         }
 
         // Plays a loaded video to its end: the player is rewarded, then the ad closes.
         public void Show()
         {
-            if (!loaded || retired)
+            if (Open("Rewarded video"))
             {
-                return;
+                OnAdStarted?.Invoke(this, EventArgs.Empty);
+                Engine.Print("[ads] Rewarded video watched to the end: reward (" + adUnitId + ")");
+                OnAdRewarded?.Invoke(this, new Reward());
+                Close("Rewarded video");
             }
-            loaded = false;
-            Engine.Print("[ads] Rewarded video shown (" + adUnitId + ")");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdStarted?.Invoke(this, EventArgs.Empty);
-            Engine.Print("[ads] Rewarded video watched to the end: reward (" + adUnitId + ")");
-            OnAdRewarded?.Invoke(this, new Reward());
-            Engine.Print("[ads] Rewarded video closed (" + adUnitId + ")");
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }
