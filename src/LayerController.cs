@@ -10,6 +10,11 @@ public class LayerController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        // Gathers the scene's workers unless an owner (GameController.LayerWork) handed its list.
+        if (list_LayerElements.Count == 0)
+        {
+            list_LayerElements.AddRange(FindObjectsOfType<LayerWorker>());
+        }
         StartCoroutine(LayerWork());
     }
 

@@ -202,7 +202,8 @@ public class SoundEffectsController : MonoBehaviour {
 
     static DestroySound destroySoundHandler;
 	/// <summary>
-	/// Saves clip and offset for ResumeAll and drops the track from both lists.
+	/// Saves clip and offset for ResumeAll and drops the track from both lists; a clip that ended
+	/// starts the next one waiting in the queue.
 	/// </summary>
 	static void soundDestroyEvent (SoundTrack track, bool atEndOfSound, float offset, AudioClip _clip)
 	{
@@ -214,6 +215,9 @@ public class SoundEffectsController : MonoBehaviour {
         offsetTime = offset;
         list_PlayQueue.Remove(_clip);
 		list_PlayQueue_SoundTrack.Remove (track);
+		if (atEndOfSound && list_PlayQueue.Count > 0) {
+			StartNextSound (0, list_PlayQueue [0]);
+		}
 	}
 
 
