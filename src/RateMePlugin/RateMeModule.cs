@@ -284,16 +284,16 @@ namespace RateMePlugin
         }
 
         /// <summary>
-        /// A positive star rates the app on its own after one second. A new tap restarts the delay,
-        /// so only the last tap counts.
+        /// A positive star rates the app on its own after one second. A new tap cancels a pending
+        /// rating, so only the last tap counts.
         /// </summary>
         private static void OnStarClicked(bool _positive, float x)
         {
             Debug.Log("OnStarClicked " + _positive);
             positive = _positive;
+            CoroutineHandler.Stop(d_rate);
             if(positive)
             {
-                CoroutineHandler.Stop(d_rate);
                 d_rate = CoroutineHandler.Start(DelayedRateClicked());
             }
         }
@@ -318,6 +318,7 @@ namespace RateMePlugin
 
         private static void OnRateClicked()
         {
+            CoroutineHandler.Stop(d_rate);
             if(positive)
             {
                 positive_val++;

@@ -166,7 +166,7 @@ namespace OBTAVEL.GameServices {
 		/// <summary>
 		/// The achievement gets the value and success flag back before subscribers are told.
 		/// </summary>
-		static void ProgressReported(bool result, string achievement_id, int value){
+		internal static void ProgressReported(bool result, string achievement_id, int value){
 			Achievement achievement = GetSavedProgress (achievement_id);
 			if (achievement != null) {
 				achievement.ResetProgress (value, result);

@@ -11,10 +11,10 @@ namespace OBTAVEL.GameServices {
 		const string authenticate_on_start_param = "AUTHENTICATE_GPGS_AUTOMATICALLY";
 
 		/// <summary>
-		/// Signs in only when authenticate_on_start is set.
+		/// Signs in only when a sign-in was remembered (PlayerPrefs).
 		/// </summary>
 		public static void Activate(){
-			if (authenticate_on_start) {
+			if (GetAuthenticateOnStart ()) {
 				Authenticate ();
 			}
 		}

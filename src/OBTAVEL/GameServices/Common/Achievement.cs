@@ -46,13 +46,14 @@ namespace OBTAVEL.GameServices.Common
         }
 
         /// <summary>
-        /// Sends value to the game service; the answer comes back through ResetProgress.
+        /// Sends value to the game service; the answer goes to AchievementsManager, which resets
+        /// the progress and raises OnProgressReported.
         /// </summary>
         public void ProgressReported(int value)
         {
             Social.ReportProgress(identifier, value, (bool result) =>
             {
-                ResetProgress(value, result);
+                AchievementsManager.ProgressReported(result, identifier, value);
             });
         }
 

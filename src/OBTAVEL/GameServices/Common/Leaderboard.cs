@@ -25,6 +25,7 @@ namespace OBTAVEL.GameServices.Common {
 			if (!is_set) {
 				this.value = score;
 				is_set = true;
+				StoreScore ();
 				return true;
 			}
 			if (more_is_better) {
@@ -37,6 +38,9 @@ namespace OBTAVEL.GameServices.Common {
 					this.value = score;
 					result = true;
 				}
+			}
+			if (result) {
+				StoreScore ();
 			}
 			return result;
 		}
