@@ -189,7 +189,7 @@ public class FinalScene : GameController
         yield return new WaitForSeconds(5f);
         GameObject.Find("Pepa").GetComponent<PlayerController>().TalkDelayed("hp-27");
 
-        yield return new WaitForSeconds(10f);
+        yield return new WaitForSeconds(6f);
         // Cleared before leaving so the menu does not treat music as already playing.
         StaticParams.isMusic = false;
         SceneLoader.SwitchToScene(OBTAVEL.Scenes.MainMenu);

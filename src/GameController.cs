@@ -74,11 +74,6 @@ public abstract class GameController : MonoBehaviour
     private readonly List<Vector2> trail = new List<Vector2>();
     private PlayerController trailLeader;
 
-    /// <summary>
-    /// Players that joined the train and are still on their way to their place at its tail.
-    /// </summary>
-    private readonly List<PlayerController> joining = new List<PlayerController>();
-
     protected abstract void Awake();
 
     protected abstract void Update();
@@ -129,10 +124,6 @@ public abstract class GameController : MonoBehaviour
             PlayerController p = list_TrainPlayers[i];
             Vector2 aim = PointOnTrail((head - i) * distanceBetweenPlayers - lead);
             Vector2 pos = p.transform.position;
-            if (joining.Contains(p) && Vector2.Distance(pos, PointOnTrail((head - i) * distanceBetweenPlayers)) < lead)
-            {
-                joining.Remove(p);
-            }
             if (Vector2.Distance(pos, aim) < 0.9f * lead)
             {
                 // Ahead of its place (it cut a corner): it waits for the train to catch up.
@@ -248,7 +239,6 @@ public abstract class GameController : MonoBehaviour
                 p.amIInTrain = true;
                 p.iAmFreeAndCanBeTaken = false;
                 list_TrainPlayers.Insert(0, p);
-                joining.Add(p);
                 NumberTrain();
             }
         }
@@ -393,20 +383,17 @@ public abstract class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// The main player ran into pc: pc and the players behind it leave the train. The player right
-    /// behind the main one does not count (at a turn the two touch), nor does one still on its way
-    /// to the tail after joining.
+    /// The main player ran into pc: pc and the players behind it leave the train.
     /// </summary>
     public void PlayerController_OnSelfKick(PlayerController pc)
     {
         int index = list_TrainPlayers.IndexOf(pc);
-        if (index < 0 || pc == mainPlayer || joining.Contains(pc) || index == list_TrainPlayers.IndexOf(mainPlayer) - 1)
+        if (index < 0 || pc == mainPlayer)
         {
             return;
         }
         for (int i = 0; i <= index; i++)
         {
-            joining.Remove(list_TrainPlayers[i]);
             list_TrainPlayers[i].LeaveSnake();
         }
         list_TrainPlayers.RemoveRange(0, index + 1);
