@@ -17,6 +17,7 @@ namespace OBTAVEL
 
         public float anim_duration = 0.2f;
         public Ease easing = Ease.InCubic;
+        private Tweener tween;
 
 
         protected virtual void OnEnable()
@@ -61,6 +62,8 @@ namespace OBTAVEL
         // Animation
         protected virtual void AnimatePanel(bool show, bool use_tween)
         {
+            // A tween still running would finish (and maybe switch the objects off) after this one.
+            if (tween != null) tween.Kill();
             if (use_tween)
             {
                 // Objects are enabled before the grow tween and disabled only after the shrink
@@ -78,7 +81,7 @@ namespace OBTAVEL
                     tParams.OnComplete(DeactivatePanelObjects);
                 }
 
-                TweenAnimation(show, tParams);
+                tween = TweenAnimation(show, tParams);
             }
             else
             {
