@@ -326,7 +326,6 @@ public class SceneToolsTests
         Assert.True(StaticParams.CkeckIsThisAnimPlaying(anim, "PointsCounterText"));
         ScoreDigits d = UnityEngine.Object.FindObjectOfType<ScoreDigits>();
         Transform item = d.transform.Find("Item");
-        d.transform.Find("TopPos").localPosition = new Vector3(0f, 2f, 0f);
         Frames(3);
         Assert.Equal("30", item.GetComponentInChildren<TextMesh>().text);
         Assert.Equal("UI", item.GetComponentInChildren<Renderer>().sortingLayerName);

@@ -2,7 +2,7 @@
 // (engine not available here). Resources reads files under Engine.ResourcesPath: .txt/.json -> TextAsset,
 // .wav -> AudioClip, .prefab -> an inactive template GameObject built from lines
 // "Path/To/Child: Component, Component, tag=Player" (empty path = the root; "active=false" leaves that object
-// inactive). PlayerPrefs live in memory and in PlayerPrefs.json under Application.persistentDataPath.
+// inactive; "position=X Y Z" sets its local position). PlayerPrefs live in memory and in PlayerPrefs.json under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -149,6 +149,12 @@ namespace UnityEngine
                             go.tag = token.Substring(4).Trim();
                         else if (token.StartsWith("active="))
                             go.m_Active = token.Substring(7).Trim() != "false";
+                        else if (token.StartsWith("position="))
+                        {
+                            float[] v = token.Substring(9).Split(' ', StringSplitOptions.RemoveEmptyEntries)
+                                .Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
+                            go.transform.localPosition = new Vector3(v[0], v[1], v[2]);
+                        }
                         else
                         {
                             Type type = Life.FindComponentType(token);
