@@ -81,10 +81,11 @@ public static class ManagerGoogle
 		LogMessage("Initializing");
 
 		// The saved purchase flag is read only in the editor and on mobile. A missing key counts
-		// as 0, meaning ads on.
+		// as 0, meaning ads on. It is announced, as objects started before Init read ads as on.
 		if (Application.isEditor || Application.isMobilePlatform)
 		{
 			ads_enabled = PlayerPrefs.GetInt(purchased_data_pref, 0) == 0;
+			if (OnAdsEnabled != null) OnAdsEnabled(ads_enabled);
 		}
 
 		ADS.AdsInterop.InitialiseAds(IsAdmobEnabled(), children_tagged, for_families, non_personalized);
