@@ -135,7 +135,6 @@ public static class SceneBuilders
         go.transform.position = new Vector3(0f, 0f, -10f);
         go.tag = "MainCamera";
         Camera camera = go.AddComponent<Camera>();
-        camera.orthographic = true;
         camera.orthographicSize = size;
     }
 

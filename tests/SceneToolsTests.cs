@@ -52,7 +52,6 @@ public class SceneToolsTests
         go.transform.position = new Vector3(0f, 0f, -10f);
         go.tag = "MainCamera";
         Camera cam = go.AddComponent<Camera>();
-        cam.orthographic = true;
         cam.orthographicSize = 5f;
         return cam;
     }

@@ -1,6 +1,6 @@
 // Stand-in for DOTween's DG.Tweening static API (the library is not available here): DOTween.Sequence,
-// TweenSettingsExtensions (SetAs, SetUpdate, OnComplete, SetEase, Append, Join), TweenExtensions
-// (IsActive, Kill), ShortcutExtensions (DOScale, DOLocalMove) and DOTweenModuleUI (DOFade).
+// TweenSettingsExtensions (SetAs, SetUpdate, OnComplete, Append, Join), TweenExtensions (Kill),
+// ShortcutExtensions (DOScale, DOLocalMove) and DOTweenModuleUI (DOFade).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,10 +25,6 @@ namespace DG.Tweening
                 {
                     t.ease = tweenParams.ease;
                 }
-                if (tweenParams.overshoot.HasValue)
-                {
-                    t.overshoot = tweenParams.overshoot.Value;
-                }
                 t.onComplete = tweenParams.onComplete;
             }
             return t;
@@ -52,15 +48,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            if (t != null)
-            {
-                t.ease = ease;
-            }
-            return t;
-        }
-
         // Adds t at the end of the sequence.
         public static Sequence Append(this Sequence s, Tween t)
         {
@@ -78,11 +65,6 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && t.active;
-        }
-
         // complete: jump to the end first (OnComplete is called).
         public static void Kill(this Tween t, bool complete = false)
         {
@@ -130,12 +112,6 @@ namespace DG.Tweening
         {
             return new ValueTweener<float>(target, () => target.color.a,
                 v => { Color c = target.color; target.color = new Color(c.r, c.g, c.b, v); },
-                ShortcutExtensions.LerpFloat, endValue, duration);
-        }
-
-        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            return new ValueTweener<float>(target, () => target.alpha, v => target.alpha = v,
                 ShortcutExtensions.LerpFloat, endValue, duration);
         }
     }

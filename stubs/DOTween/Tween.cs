@@ -17,7 +17,6 @@ namespace DG.Tweening
         internal float position;            // linear time on the tween's own timeline
         internal float sequenceStart;       // start time inside the owning sequence
         internal Ease ease;
-        internal float overshoot = 1.70158f;
         internal bool isIndependentUpdate;
         internal TweenCallback onComplete;
         internal bool active = true;
@@ -47,7 +46,7 @@ namespace DG.Tweening
             }
             position = t < duration ? t : duration;
             float k = duration > 0f ? position / duration : 1f;
-            Render(EaseFunctions.Evaluate(ease, k, overshoot));
+            Render(EaseFunctions.Evaluate(ease, k));
             if (position >= duration)
             {
                 completed = true;

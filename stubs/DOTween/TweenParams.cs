@@ -5,7 +5,6 @@ namespace DG.Tweening
     public class TweenParams
     {
         internal Ease ease = Ease.Unset;
-        internal float? overshoot;
         internal bool isIndependentUpdate;
         internal TweenCallback onComplete;
 
@@ -19,11 +18,11 @@ namespace DG.Tweening
             return this;
         }
 
-        // period only matters for the Elastic/Flash eases, which this stand-in does not have.
+        // overshootOrAmplitude and period only matter for the Back/Elastic/Flash eases, which this stand-in
+        // does not have.
         public TweenParams SetEase(Ease ease, float? overshootOrAmplitude = null, float? period = null)
         {
             this.ease = ease;
-            overshoot = overshootOrAmplitude;
             return this;
         }
 

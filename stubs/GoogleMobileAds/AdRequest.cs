@@ -1,45 +1,34 @@
 // Stand-in for the Google Mobile Ads Unity plugin (legacy 3.x API, not available here):
 // GoogleMobileAds.Api.AdRequest with its Builder, AdSize and AdPosition.
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
-        public Dictionary<string, string> Extras { get; private set; }
-
-        public bool? TagForChildDirectedTreatment { get; private set; }
-
-        AdRequest(Builder builder)
+        AdRequest()
         {
-            Extras = new Dictionary<string, string>(builder.extras);
-            TagForChildDirectedTreatment = builder.childDirected;
         }
 
+        // The settings are not kept: the stand-in ad service answers every request alike.
         public class Builder
         {
-            internal readonly Dictionary<string, string> extras = new Dictionary<string, string>();
-            internal bool? childDirected;
-
             public Builder()
             {
             }
 
             public Builder AddExtra(string key, string value)
             {
-                extras[key] = value;
                 return this;
             }
 
             public Builder TagForChildDirectedTreatment(bool tagForChildDirectedTreatment)
             {
-                childDirected = tagForChildDirectedTreatment;
                 return this;
             }
 
             public AdRequest Build()
             {
-                return new AdRequest(this);
+                return new AdRequest();
             }
         }
     }

@@ -1,68 +1,44 @@
-// Stand-in for Unity's UnityEngine.Playables (engine not available here): a PlayableGraph with its
-// time update mode, Playable / ScriptPlayable<T> handles that hold their behaviour, PlayableAsset,
-// PlayableBehaviour and PlayableDirector. Nothing plays a graph by itself: Timeline's player is not
-// part of this stand-in, so the behaviour's callbacks run when a caller invokes them.
+// Stand-in for Unity's UnityEngine.Playables (engine not available here): a PlayableGraph with its time
+// update mode (GameTime unless set), Playable / ScriptPlayable<T> handles that hold their behaviour,
+// PlayableAsset, PlayableBehaviour and PlayableDirector. Nothing plays a graph by itself: Timeline's
+// player is not part of this stand-in, so the behaviour's callbacks run when a caller invokes them.
 using System;
 
 namespace UnityEngine.Playables
 {
     public enum DirectorUpdateMode
     {
-        DSPClock,
         GameTime,
-        UnscaledGameTime,
-        Manual
+        UnscaledGameTime
     }
 
     public struct FrameData
     {
     }
 
-    // A handle: copies of a graph share its settings.
     public struct PlayableGraph
     {
-        sealed class Data
-        {
-            public DirectorUpdateMode mode = DirectorUpdateMode.GameTime;
-        }
-
-        Data data;
+        DirectorUpdateMode mode;
 
         public static PlayableGraph Create()
         {
-            return new PlayableGraph { data = new Data() };
-        }
-
-        public static PlayableGraph Create(string name)
-        {
-            return Create();
-        }
-
-        public bool IsValid()
-        {
-            return data != null;
+            return new PlayableGraph();
         }
 
         public DirectorUpdateMode GetTimeUpdateMode()
         {
-            return data != null ? data.mode : DirectorUpdateMode.GameTime;
+            return mode;
         }
 
         public void SetTimeUpdateMode(DirectorUpdateMode value)
         {
-            if (data == null)
-            {
-                throw new InvalidOperationException("The PlayableGraph is not valid (use PlayableGraph.Create()).");
-            }
-            data.mode = value;
+            mode = value;
         }
     }
 
     public struct Playable
     {
         internal PlayableBehaviour behaviour;
-        internal int inputCount;
-        internal bool valid;
 
         public static Playable Null
         {
@@ -71,35 +47,24 @@ namespace UnityEngine.Playables
 
         public static Playable Create(PlayableGraph graph, int inputCount = 0)
         {
-            return new Playable { inputCount = inputCount, valid = true };
-        }
-
-        public bool IsValid()
-        {
-            return valid;
-        }
-
-        public int GetInputCount()
-        {
-            return inputCount;
+            return new Playable();
         }
     }
 
     public struct ScriptPlayable<T> where T : PlayableBehaviour, new()
     {
         T behaviour;
-        int inputCount;
 
         public static ScriptPlayable<T> Create(PlayableGraph graph, int inputCount = 0)
         {
-            return new ScriptPlayable<T> { behaviour = new T(), inputCount = inputCount };
+            return new ScriptPlayable<T> { behaviour = new T() };
         }
 
         // As in Unity, the playable gets its own copy of the template.
         public static ScriptPlayable<T> Create(PlayableGraph graph, T template, int inputCount = 0)
         {
             T b = template != null ? (T)template.Clone() : new T();
-            return new ScriptPlayable<T> { behaviour = b, inputCount = inputCount };
+            return new ScriptPlayable<T> { behaviour = b };
         }
 
         public T GetBehaviour()
@@ -107,19 +72,9 @@ namespace UnityEngine.Playables
             return behaviour;
         }
 
-        public bool IsValid()
-        {
-            return behaviour != null;
-        }
-
-        public int GetInputCount()
-        {
-            return inputCount;
-        }
-
         public static implicit operator Playable(ScriptPlayable<T> playable)
         {
-            return new Playable { behaviour = playable.behaviour, inputCount = playable.inputCount, valid = playable.behaviour != null };
+            return new Playable { behaviour = playable.behaviour };
         }
 
         public static explicit operator ScriptPlayable<T>(Playable playable)
@@ -128,7 +83,7 @@ namespace UnityEngine.Playables
             {
                 throw new InvalidCastException("The playable's behaviour is a " + playable.behaviour.GetType().Name + ", not a " + typeof(T).Name + ".");
             }
-            return new ScriptPlayable<T> { behaviour = (T)playable.behaviour, inputCount = playable.inputCount };
+            return new ScriptPlayable<T> { behaviour = (T)playable.behaviour };
         }
     }
 

@@ -43,11 +43,6 @@ namespace UnityEngine.Timeline
             return clip;
         }
 
-        public IEnumerable<TimelineClip> GetClips()
-        {
-            return m_Clips;
-        }
-
         public override Playable CreatePlayable(PlayableGraph graph, GameObject go)
         {
             return Playable.Null;
@@ -70,22 +65,16 @@ namespace UnityEngine.Timeline
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class TrackClipTypeAttribute : Attribute
     {
-        public readonly Type inspectedType;
-
         public TrackClipTypeAttribute(Type clipClass)
         {
-            inspectedType = clipClass;
         }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class TrackColorAttribute : Attribute
     {
-        public Color color;
-
         public TrackColorAttribute(float r, float g, float b)
         {
-            color = new Color(r, g, b, 1f);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Animator (engine not available here): no controller graph; it remembers
-// the state played, bool parameters and triggers (a set trigger stays set until ResetTrigger, since no
-// transition consumes it) and the speed. Every state lasts one second: normalizedTime grows with game time
+// the state played, bool parameters and triggers (a set trigger stays set, since no transition consumes
+// it) and the speed. Every state lasts one second: normalizedTime grows with game time
 // (scaled, or unscaled with AnimatorUpdateMode.UnscaledTime) times speed.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,6 @@ namespace UnityEngine
     public enum AnimatorUpdateMode
     {
         Normal,
-        AnimatePhysics,
         UnscaledTime
     }
 
@@ -19,18 +18,15 @@ namespace UnityEngine
     {
         string name;
 
-        internal AnimatorStateInfo(string name, float normalizedTime, float speed)
+        internal AnimatorStateInfo(string name, float normalizedTime)
         {
             this.name = name;
             this.normalizedTime = normalizedTime;
-            this.speed = speed;
         }
 
         public float normalizedTime { get; }
-        public float speed { get; }
         public float length => 1f;
         public int shortNameHash => Animator.StringToHash(name ?? "");
-        public int fullPathHash => Animator.StringToHash("Base Layer." + name);
 
         // The short state name or the path "Base Layer.<name>".
         public bool IsName(string name)
@@ -104,7 +100,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Advance();
-            return new AnimatorStateInfo(state, stateTime, speedValue);
+            return new AnimatorStateInfo(state, stateTime);
         }
 
         public bool IsInTransition(int layerIndex) => false;
@@ -115,8 +111,6 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 
         public void SetTrigger(string name) => bools[name] = true;
-
-        public void ResetTrigger(string name) => bools[name] = false;
 
         // Unity's hash of a name: the CRC-32 of its UTF-8 bytes.
         public static int StringToHash(string name)

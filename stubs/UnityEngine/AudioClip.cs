@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public int samples { get; private set; }
         public int frequency { get; private set; }
-        public int channels { get; private set; }
         public float length => frequency == 0 ? 0f : (float)samples / frequency;
 
         AudioClip()
@@ -19,7 +18,7 @@ namespace UnityEngine
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
 
         // A PCM WAV file: channels and rate from the "fmt " chunk, sample frames from the "data" chunk size.

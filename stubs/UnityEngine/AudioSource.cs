@@ -14,7 +14,6 @@ namespace UnityEngine
         public float volume = 1f;
         public bool mute;
         public bool loop;
-        public bool playOnAwake = true; // kept for the inspector; Awake does not play here
         public AudioMixerGroup outputAudioMixerGroup;
 
         [NonSerialized] float pitchValue = 1f;

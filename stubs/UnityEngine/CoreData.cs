@@ -176,14 +176,9 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text) => this.text = text ?? "";
 
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
 
         public override string ToString() => text;
     }
@@ -208,8 +203,7 @@ namespace UnityEngine
                     foreach (KeyValuePair<string, string[]> kv in raw)
                     {
                         string v = kv.Value[1];
-                        prefs[kv.Key] = kv.Value[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                            : kv.Value[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                        prefs[kv.Key] = kv.Value[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                     }
                 }
                 return prefs;
@@ -221,26 +215,20 @@ namespace UnityEngine
         public static void Save()
         {
             var raw = P.ToDictionary(kv => kv.Key, kv => kv.Value is int i ? new[] { "i", i.ToString(CultureInfo.InvariantCulture) }
-                : kv.Value is float f ? new[] { "f", f.ToString("R", CultureInfo.InvariantCulture) } : new[] { "s", (string)kv.Value });
+                : new[] { "s", (string)kv.Value });
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(raw));
         }
 
         public static int GetInt(string key, int defaultValue = 0) => P.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f) => P.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-
         public static string GetString(string key, string defaultValue = "") => P.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
         public static void SetInt(string key, int value) => P[key] = value;
 
-        public static void SetFloat(string key, float value) => P[key] = value;
-
         public static void SetString(string key, string value) => P[key] = value ?? "";
 
         public static bool HasKey(string key) => P.ContainsKey(key);
-
-        public static void DeleteKey(string key) => P.Remove(key);
 
         public static void DeleteAll() => P.Clear();
     }
@@ -256,15 +244,6 @@ namespace UnityEngine
         };
 
         public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, options);
-
-        public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, options);
-
-        public static string ToJson(object obj, bool prettyPrint = false)
-        {
-            if (obj == null)
-                return "";
-            return JsonSerializer.Serialize(obj, obj.GetType(), new JsonSerializerOptions(options) { WriteIndented = prettyPrint });
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -286,33 +265,24 @@ namespace UnityEngine
         {
             types = new[] { requiredComponent };
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            types = new[] { requiredComponent, requiredComponent2 };
-        }
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute
     {
-        public ContextMenu(string itemName) => menuItem = itemName;
-
-        public readonly string menuItem;
+        public ContextMenu(string itemName)
+        {
+        }
     }
 
     public enum RuntimeInitializeLoadType
     {
-        AfterSceneLoad = 0, BeforeSceneLoad = 1
+        BeforeSceneLoad = 1
     }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad)
-        {
-        }
-
         public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) => this.loadType = loadType;
 
         public RuntimeInitializeLoadType loadType { get; }

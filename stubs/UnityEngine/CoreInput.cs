@@ -14,9 +14,7 @@ namespace UnityEngine
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     public enum KeyCode
@@ -31,16 +29,13 @@ namespace UnityEngine
     {
         static Vector3 mouse, nextMouse;
         static bool mouseFed;
-        static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+        static readonly bool[] down = new bool[3], up = new bool[3];
         static readonly List<(int button, bool down)> buttonQueue = new List<(int, bool)>();
         static readonly List<Touch> touches = new List<Touch>(), nextTouches = new List<Touch>();
-        static readonly Dictionary<int, Vector2> lastTouch = new Dictionary<int, Vector2>();
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => mouse;
         public static int touchCount => touches.Count;
-
-        public static bool GetMouseButton(int button) => button >= 0 && button < 3 && held[button];
 
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && down[button];
 
@@ -50,9 +45,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
-        // Only presses are fed, so a key counts as held during the frame it is pressed.
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
-
         public static void FeedMousePosition(Vector3 p)
         {
             nextMouse = p;
@@ -61,18 +53,7 @@ namespace UnityEngine
 
         public static void FeedMouseButton(int button, bool down) => buttonQueue.Add((button, down));
 
-        // Touches fed before a frame get fingerId 0, 1, ... in feeding order; deltaPosition is measured from
-        // the same finger's last position.
-        public static void FeedTouch(Vector2 position, TouchPhase phase)
-        {
-            int id = nextTouches.Count;
-            Vector2 delta = phase != TouchPhase.Began && lastTouch.TryGetValue(id, out Vector2 last) ? position - last : Vector2.zero;
-            if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled)
-                lastTouch.Remove(id);
-            else
-                lastTouch[id] = position;
-            nextTouches.Add(new Touch { position = position, deltaPosition = delta, phase = phase, fingerId = id });
-        }
+        public static void FeedTouch(Vector2 position, TouchPhase phase) => nextTouches.Add(new Touch { position = position, phase = phase });
 
         public static void FeedKey(KeyCode k) => nextKeys.Add(k);
 
@@ -86,10 +67,7 @@ namespace UnityEngine
             foreach ((int button, bool isDown) in buttonQueue)
             {
                 if (button >= 0 && button < 3)
-                {
                     (isDown ? down : up)[button] = true;
-                    held[button] = isDown;
-                }
             }
             buttonQueue.Clear();
             touches.AddRange(nextTouches);
@@ -109,12 +87,10 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            Array.Clear(held);
             mouse = nextMouse = Vector3.zero;
             mouseFed = false;
             buttonQueue.Clear();
             nextTouches.Clear();
-            lastTouch.Clear();
             nextKeys.Clear();
         }
     }

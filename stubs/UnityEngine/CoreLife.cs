@@ -35,27 +35,15 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => Life.Stop(routine);
 
-        public void StopCoroutine(IEnumerator routine) => Life.Stop(Life.coroutines.FirstOrDefault(c => c.owner == this && c.routine == routine));
-
-        public void StopAllCoroutines() => Life.StopAll(this);
-
         public void Invoke(string methodName, float time)
         {
             Life.invokes.Add(new Life.Timer { mb = this, method = methodName, at = Time.now + time });
         }
 
-        public void CancelInvoke() => Life.invokes.RemoveAll(t => t.mb == this);
-
-        public void CancelInvoke(string methodName) => Life.invokes.RemoveAll(t => t.mb == this && t.method == methodName);
-
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         [NonSerialized] internal MonoBehaviour owner;
         [NonSerialized] internal IEnumerator routine;
@@ -72,14 +60,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
@@ -103,37 +91,6 @@ namespace UnityEngine
         public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
 
         public override bool keepWaiting => predicate();
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double until = -1;
-
-        public WaitForSecondsRealtime(float time) => waitTime = time;
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0)
-                    until = Time.unscaledNow + waitTime;
-                if (Time.unscaledNow + 1e-5 < until)
-                    return true;
-                until = -1;
-                return false;
-            }
-        }
     }
 
     internal static class Life

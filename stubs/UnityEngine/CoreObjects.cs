@@ -2,7 +2,6 @@
 // (engine not available here): Unity's null rules (a destroyed object == null and is false), the object
 // tree with activation, components found by type, Instantiate/Destroy/Find. The lifecycle runs in CoreLife.cs.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -47,11 +46,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Life.Instantiate(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Life.Instantiate(original, parent, false, null, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
@@ -116,7 +110,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public bool activeSelf => m_Active;
 
         public bool activeInHierarchy =>
@@ -213,13 +206,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
 
-        public Component GetComponent(Type type) => go.GetComponent(type);
-
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -242,7 +231,7 @@ namespace UnityEngine
         public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform m_Parent;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -322,12 +311,6 @@ namespace UnityEngine
             set { lr = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
@@ -354,8 +337,6 @@ namespace UnityEngine
             return t;
         }
 
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
     }
 
@@ -368,8 +349,8 @@ namespace UnityEngine
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
-        // The rectangle around the pivot: sizeDelta plus the anchors' share of the parent's size (the screen's
-        // for a rect without a RectTransform parent).
+        // The rectangle's size: sizeDelta plus the anchors' share of the parent's size (the screen's for a
+        // rect without a RectTransform parent).
         public Rect rect
         {
             get
@@ -382,7 +363,7 @@ namespace UnityEngine
                     ph = r.height;
                 }
                 float w = sizeDelta.x + (anchorMax.x - anchorMin.x) * pw, h = sizeDelta.y + (anchorMax.y - anchorMin.y) * ph;
-                return new Rect(-pivot.x * w, -pivot.y * h, w, h);
+                return new Rect(0f, 0f, w, h);
             }
         }
 

@@ -209,7 +209,6 @@ namespace UnityEngine
 
         public static float time => (float)now;
         public static float unscaledTime => (float)unscaledNow;
-        public static float realtimeSinceStartup => (float)unscaledNow;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
@@ -247,14 +246,12 @@ namespace UnityEngine
         public static void LogWarning(object message) => Engine.Print("[warning] " + Text(message));
 
         public static void LogError(object message) => Engine.Print("[error] " + Text(message));
-
-        public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 
     public enum RuntimePlatform
     {
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 
     public enum NetworkReachability
@@ -262,12 +259,10 @@ namespace UnityEngine
         NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork
     }
 
+    // The languages the game matches by name (Languages.Language), with Unity's values.
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+        Belarusian = 3, English = 10, Russian = 30, Ukrainian = 38
     }
 
     // Runs as the editor in play mode; tests may switch the flags (Engine.Reset restores them).
@@ -317,18 +312,16 @@ namespace UnityEngine
         public static float dpi => 160f;
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }
@@ -348,8 +341,6 @@ namespace UnityEngine.SceneManagement
 
         public string name => Engine.SceneName(index);
         public int buildIndex => index;
-
-        public bool IsValid() => index >= 0;
     }
 
     // A load takes effect at the start of the next frame; an asynchronous one goes 0.3, 0.6, 0.9 over three
@@ -359,8 +350,6 @@ namespace UnityEngine.SceneManagement
         static int pending = -1;
         static bool additive;
         static AsyncOperation pendingOp;
-
-        public static int sceneCountInBuildSettings => Engine.SceneCount;
 
         public static Scene GetActiveScene() => new Scene(Engine.activeScene);
 

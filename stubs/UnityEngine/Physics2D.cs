@@ -125,11 +125,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -173,7 +168,7 @@ namespace UnityEngine
                 if (d >= 0f && d <= distance && d < bestDistance)
                 {
                     bestDistance = d;
-                    best = new RaycastHit2D { collider = c, point = origin + dir * d, distance = d };
+                    best = new RaycastHit2D { collider = c };
                 }
             }
             return best;

@@ -62,10 +62,10 @@ namespace UnityEngine.UI
             set => m_OnClick = value;
         }
 
-        // A left click on an active, interactable button raises onClick.
+        // A (left) click on an active, interactable button raises onClick.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && CanClick())
+            if (CanClick())
             {
                 onClick.Invoke();
             }
@@ -99,7 +99,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && CanClick())
+            if (CanClick())
             {
                 isOn = !isOn;
             }
@@ -111,15 +111,13 @@ namespace UnityEngine.UI
         public enum ScaleMode
         {
             ConstantPixelSize,
-            ScaleWithScreenSize,
-            ConstantPhysicalSize
+            ScaleWithScreenSize
         }
 
         public enum ScreenMatchMode
         {
             MatchWidthOrHeight,
-            Expand,
-            Shrink
+            Expand
         }
 
         public ScaleMode uiScaleMode = ScaleMode.ConstantPixelSize;
