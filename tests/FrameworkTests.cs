@@ -221,6 +221,12 @@ public class FrameworkTests : IDisposable
 
         Click(panel.blocker.GetComponent<CanvasBlocker>());
         Assert.False(PauseManager.IsPaused());
+        Engine.ApplicationPause(true);
+        Assert.False(PauseManager.IsPaused());
+        panel.IgnoreApplicationPause(false);
+        Engine.ApplicationPause(true);
+        Assert.True(PauseManager.IsPaused());
+        PauseManager.SetPause(false);
         Click(toggle.GetComponent<Button>());
         Assert.True(PauseManager.IsPaused());
         panel.gameObject.SetActive(false);

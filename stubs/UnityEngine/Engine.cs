@@ -193,6 +193,16 @@ namespace UnityEngine
         }
 
         // Steps frames until that much unscaled game time has passed.
+        // The app goes to the background (true) or comes back (false): active behaviours get OnApplicationPause.
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+            {
+                if (!mb.destroyed && mb.isOn)
+                    Life.Call(mb, "OnApplicationPause", paused, true);
+            }
+        }
+
         public static void Run(float seconds, float deltaTime = 1f / 60f)
         {
             for (double t = 0; t + deltaTime * 0.5 < seconds; t += deltaTime)
