@@ -1,3 +1,5 @@
+// Plain stand-in for the device side of local notifications (the native Android plugin is not part of
+// these scripts): off a device there is no launch intent.
 using UnityEngine;
 
 namespace OBTAVEL

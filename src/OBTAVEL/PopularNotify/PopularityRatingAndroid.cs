@@ -1,3 +1,5 @@
+// Plain stand-in for the Android side of the popularity rating (the native module is not part of these
+// scripts): the calls that would reach the device are logged.
 using UnityEngine;
 
 namespace OBTAVEL.PopularNotify
