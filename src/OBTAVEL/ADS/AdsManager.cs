@@ -62,11 +62,11 @@ namespace OBTAVEL.ADS
             // Requests are taken from the start; those made before the providers exist are
             // remembered (banner, native) or answered as not shown (interstitial, rewarded).
             AdsInterop.OnInitialiseAds += InitialiseAds;
-            AdsInterop.OnShowBannerAd += ShowBannerAd;
-            AdsInterop.OnHideBannerAd += HideBannerAd;
+            AdsInterop.OnShowBannerAd += show_home_ads => ShowSlot(banner, true, show_home_ads);
+            AdsInterop.OnHideBannerAd += () => ShowSlot(banner, false, banner.home);
             AdsInterop.OnRefreshBannerAd += RefreshBannerAd;
-            AdsInterop.OnShowNativeAd += ShowNativeAd;
-            AdsInterop.OnHideNativeAd += HideNativeAd;
+            AdsInterop.OnShowNativeAd += show_home_ads => ShowSlot(native, true, show_home_ads);
+            AdsInterop.OnHideNativeAd += () => ShowSlot(native, false, native.home);
             AdsInterop.OnRefreshNativeAd += RefreshNativeAd;
             AdsInterop.OnShowInterstitialAd += ShowInterstitialAd;
             AdsInterop.OnShowRewarded += ShowRewarded;
@@ -182,17 +182,11 @@ namespace OBTAVEL.ADS
             UpdateSlot(slot);
         }
 
-        private static void ShowBannerAd(bool show_home_ads)
+        private static void ShowSlot(Slot slot, bool visible, bool show_home_ads)
         {
-            banner.visible = true;
-            banner.home = show_home_ads;
-            UpdateSlot(banner);
-        }
-
-        private static void HideBannerAd()
-        {
-            banner.visible = false;
-            UpdateSlot(banner);
+            slot.visible = visible;
+            slot.home = show_home_ads;
+            UpdateSlot(slot);
         }
 
         private static void RefreshBannerAd(AdPosition ad_pos, AdSize ad_size)
@@ -201,19 +195,6 @@ namespace OBTAVEL.ADS
             {
                 provider.RefreshBannerAd(ad_pos, ad_size);
             }
-        }
-
-        private static void ShowNativeAd(bool show_home_ads)
-        {
-            native.visible = true;
-            native.home = show_home_ads;
-            UpdateSlot(native);
-        }
-
-        private static void HideNativeAd()
-        {
-            native.visible = false;
-            UpdateSlot(native);
         }
 
         private static void RefreshNativeAd(AdPosition ad_pos, AdSize ad_size)
