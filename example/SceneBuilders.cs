@@ -13,6 +13,8 @@ public static class SceneBuilders
         Engine.RegisterScene("Final", BuildFinal);
         Engine.RegisterScene("Gestures", () => BuildGestures(false));
         Engine.RegisterScene("GesturesTouch", () => BuildGestures(true));
+        // The home-ads scene's content is not part of these scripts: a camera only.
+        Engine.RegisterScene("HomeADSBox", () => MainCamera(5f));
     }
 
     /// <summary>Menu music, then Pepa's phrases; the debug keys of SoundEffectsController.</summary>

@@ -184,12 +184,12 @@ public class FinalScene : GameController
         yield return new WaitForSeconds(0.5f);
         row3[4].animPlayer.Play("Idle_skuka_Radost3", 0, Random.Range(0f, 1f));
         row3[4].animPlayer.SetTrigger("fun3");
-        // Totals about 22.5 s of waits from Start before the menu switch; the scene relies on an
+        // Totals about 26.5 s of waits from Start before the menu switch; the scene relies on an
         // object named "Pepa" existing.
         yield return new WaitForSeconds(5f);
         GameObject.Find("Pepa").GetComponent<PlayerController>().TalkDelayed("hp-27");
 
-        yield return new WaitForSeconds(6f);
+        yield return new WaitForSeconds(10f);
         // Cleared before leaving so the menu does not treat music as already playing.
         StaticParams.isMusic = false;
         SceneLoader.SwitchToScene(OBTAVEL.Scenes.MainMenu);

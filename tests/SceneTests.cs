@@ -211,7 +211,7 @@ public class SceneTests
         Assert.InRange(f.tromboneMusic.volume, 0.59f, 0.61f);
         Assert.InRange(f.laughterMusic.volume, 0.2f, 0.21f);
         Assert.True(Until(() => SceneLoader.GetTargetScene() == Scenes.MainMenu, 12f));
-        Assert.InRange(Time.time, 22f, 23f);
+        Assert.InRange(Time.time, 26f, 27f);
         Assert.False(StaticParams.isMusic);
         Engine.Run(1f);
         Assert.True(TestHost.Printed("[scene] Loaded MainMenu"));
