@@ -32,7 +32,7 @@ public class ServicesTests
     // Quit (Unity saves PlayerPrefs then) and start again.
     static void Restart()
     {
-        PlayerPrefs.Save();
+        Application.Quit();
         Engine.Reset();
         Engine.Out = TextWriter.Null;
     }
@@ -67,6 +67,17 @@ public class ServicesTests
             AchievementsManager.OnScoreReported -= onScore;
             AchievementsManager.OnProgressReported -= onProgress;
         }
+    }
+
+    [Fact]
+    public void SignIn_LoadsReportedAchievements()
+    {
+        InitServices();
+        AuthManager.Authenticate();
+        new AchievementsManager().ReportProgress("pct", 40);
+        AuthManager.Authenticate();
+        var achievement = new AchievementsManager().GetAchievement("pct");
+        Assert.Equal(("pct", 40.0), (achievement.id, achievement.percentCompleted));
     }
 
     [Fact]

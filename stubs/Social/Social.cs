@@ -2,10 +2,12 @@
 // not available here): a local player who signs in when asked (the sign-in fails while
 // Application.internetReachability is NotReachable); scores and achievement progress reported while
 // signed in are kept (Social.ReportedScores / ReportedProgress, for tests) and answered as sent
-// (callback true); while signed out nothing is kept and the callback gets false. Engine.Reset signs
-// the player out and clears what was kept.
+// (callback true), and LoadAchievements answers the achievements so reported; while signed out
+// nothing is kept and the callback gets false. Engine.Reset signs the player out and clears what was
+// kept.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -19,6 +21,9 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IAchievement
     {
+        string id { get; }
+
+        double percentCompleted { get; }
     }
 }
 
@@ -39,6 +44,13 @@ namespace UnityEngine
                     callback(authenticated);
                 }
             }
+        }
+
+        sealed class Achievement : IAchievement
+        {
+            public string id { get; set; }
+
+            public double percentCompleted { get; set; }
         }
 
         static readonly LocalUser user = new LocalUser();
@@ -97,6 +109,15 @@ namespace UnityEngine
             {
                 callback(user.authenticated);
             }
+        }
+
+        // The achievements whose progress was reported, each at the highest percent reported for it.
+        public static void LoadAchievements(Action<IAchievement[]> callback)
+        {
+            IAchievement[] loaded = progresses.GroupBy(p => p.achievement)
+                .Select(g => (IAchievement)new Achievement { id = g.Key, percentCompleted = g.Max(p => p.progress) }).ToArray();
+            Engine.Print("[social] LoadAchievements: " + loaded.Length);
+            callback(loaded);
         }
 
         public static void ShowAchievementsUI()

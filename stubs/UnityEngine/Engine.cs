@@ -312,7 +312,12 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Engine.Print("[url] Open " + url);
 
-        public static void Quit() => Engine.Print("[app] Quit");
+        // Unity writes PlayerPrefs to disk when the application quits.
+        public static void Quit()
+        {
+            PlayerPrefs.Save();
+            Engine.Print("[app] Quit");
+        }
     }
 
     public static class Screen

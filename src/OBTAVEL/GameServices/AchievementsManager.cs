@@ -153,6 +153,13 @@ namespace OBTAVEL.GameServices {
 
 		//6.Event handlers
 		static void Authenticated(bool result){
+			if (result) {
+				Social.LoadAchievements ((IAchievement[] loaded) => {
+					foreach (IAchievement a in loaded) {
+						achievementDict [a.id] = a;
+					}
+				});
+			}
 		}
 
 		static void ScoreReported(bool result, string leaderboard_id){
