@@ -359,6 +359,23 @@ public class AdsTests
         Assert.Equal(new[] { "error BannerRequestError empty id", "error InterstitialRequestError empty id", "error RewardedRequestError empty id" }, heard.FindAll(h => h.StartsWith("error")));
     }
 
+    [Fact]
+    public void Provider_DisableDropsLoadedAndPendingAdsAndEnableLoadsAgain()
+    {
+        var provider = new GoogleAdsProvider();
+        Init(provider, "GOOGLEADS_BANNER_ID", "b", "GOOGLEADS_INTERSTITIAL_ID", "i");
+        Engine.Step();
+        Assert.True(provider.IsBannerAdAvailable() && provider.IsInterstitialAdAvailable());
+        provider.DisableAds();
+        Assert.False(provider.IsBannerAdAvailable() || provider.ShowInterstitialAd());
+
+        provider.EnableAds();
+        provider.DisableAds();
+        provider.EnableAds();
+        Engine.Step();
+        Assert.True(provider.IsBannerAdAvailable() && provider.ShowInterstitialAd());
+    }
+
     static void Near(float x, float y, Vector2 v)
     {
         Assert.True(Math.Abs(v.x - x) < 1e-3f && Math.Abs(v.y - y) < 1e-3f, v.x + ", " + v.y);

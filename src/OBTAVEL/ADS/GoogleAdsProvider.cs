@@ -383,7 +383,10 @@ namespace OBTAVEL.ADS {
 		protected void DestroyBanner() {
 			if (this.bannerView != null) {
 				this.bannerView.Destroy();
+				this.bannerView = null;
 			}
+			this.banner_ready = false;
+			this.banner_loading = false;
 		}
 
 		/// <summary>
@@ -480,7 +483,10 @@ namespace OBTAVEL.ADS {
 		protected void DestroyInterstitial() {
 			if (this.interstitial != null) {
 				this.interstitial.Destroy();
+				this.interstitial = null;
 			}
+			this.interstitial_ready = false;
+			this.interstitial_loading = false;
 		}
 
 		/// <summary>
