@@ -404,6 +404,7 @@ public class FrameworkTests : IDisposable
 
         var named = ((ScriptPlayable<AudioPlayBehaviour>)byName.CreatePlayable(graph, null)).GetBehaviour();
         Assert.Equal((double)Resources.Load<AudioClip>("Sounds/English/hp-1").length, byName.duration, 3);
+        Application.isEditor = false;
         named.OnBehaviourPlay(default(Playable), default(FrameData));
         Assert.True(TestHost.Printed("[audio] Play hp-1"));
     }

@@ -72,9 +72,8 @@ namespace OBTAVEL
             {
                 base.OnBehaviourPlay(playable, info);
 
-                // Sound plays only in play mode inside the editor, so timeline scrubbing in edit
-                // mode stays silent.
-                if(Application.isEditor && Application.isPlaying)
+                // Sound plays only in play mode, so timeline scrubbing in edit mode stays silent.
+                if(Application.isPlaying)
                 {
                     playing = stream.Start();
                     playing.allowWarnings = false;
