@@ -89,6 +89,7 @@ public class PlayerController : MonoBehaviour
     {
         playerAnim = GetComponent<Animator>();
         defaultPlayerSize = transform.localScale;
+        targetPlayerSize = defaultPlayerSize;
         animPlayer = GetComponent<Animator>();
 
         if (playerType == PlayerType.other)
@@ -113,9 +114,10 @@ public class PlayerController : MonoBehaviour
     {
         try
         {
-            // This overwrites any speed set elsewhere every frame. If it throws, for example with
-            // no GameController instance, the exception is swallowed and the previous speed stays.
-            animPlayer.speed = GameController.instance.speed / 3;
+            // Characters other than the 'other' type, which keep their random speed, follow the
+            // game speed every frame. If it throws, for example with no GameController instance,
+            // the exception is swallowed and the previous speed stays.
+            if (playerType != PlayerType.other) animPlayer.speed = GameController.instance.speed / 3;
 
         }
         catch (Exception)
@@ -552,7 +554,7 @@ public class PlayerController : MonoBehaviour
         //stop queue
         list_WalkQueue.Clear();
 
-        Walk(UnityEngine.Random.Range(transform.position.x - 7, transform.position.x + 7), UnityEngine.Random.Range(transform.position.y - 7, transform.position.y + 7));
+        Walk(UnityEngine.Random.Range(-7f, 7f), UnityEngine.Random.Range(-7f, 7f));
 
         // Saved before tripling so the coroutine can restore it.
         float _defaultSpeed = walkSpeed;

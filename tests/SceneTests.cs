@@ -271,6 +271,7 @@ public class SceneTests
         pc.WalkAddQueue(new Vector2(4f, 0f));
         pc.WalkAddQueue(new Vector2(4f, 4f));
         Engine.Run(0.2f);
+        Assert.Equal(new Vector2(1f, 1f), (Vector2)pc.transform.localScale);
         pc.WalkPause(WalkDirection.left);
         Assert.Equal(180f, pc.transform.rotation.eulerAngles.y);
         Assert.False(pc.WalkCheck() || pc.animPlayer.GetBool("walk"));
@@ -354,6 +355,11 @@ public class SceneTests
             Assert.True(p.iAmFreeAndCanBeTaken && !p.WalkCheck() && State(p, "signature_move1"));
         }
         Assert.True(pepa.WalkCheck() && pepa.amIInTrain);
+
+        PlayerController far = Kid("Far", 40f, 30f);
+        far.LeaveSnake();
+        Assert.True(Until(() => !far.WalkCheck(), 1f));
+        Assert.True(Mathf.Abs(far.transform.position.x - 40f) <= 7f && Mathf.Abs(far.transform.position.y - 30f) <= 7f);
     }
 
     [Fact]
