@@ -176,7 +176,7 @@ public class FinalScene : GameController
         row2[4].animPlayer.SetTrigger("fun1");
         
         row3[0].animPlayer.SetBool("sitIdle", true);
-        row3[3].animPlayer.Play("idle_sit", 0, Random.Range(0f, 1f));
+        row3[0].animPlayer.Play("idle_sit", 0, Random.Range(0f, 1f));
         yield return new WaitForSeconds(0.5f);
         row3[1].animPlayer.SetTrigger("fun3");
         row3[2].animPlayer.SetTrigger("fun1");
