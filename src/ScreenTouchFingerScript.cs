@@ -178,11 +178,11 @@ public class ScreenTouchFingerScript : MonoBehaviour
                             poleAngle = 360 - poleAngle;
                         }
 
+                        redBalls.Add(Instantiate(redDotPrefab, pos, Quaternion.identity));
+
                         DirectionDetect(poleAngle);
 
                         _vectorStart = _vectorFin;
-
-                        redBalls.Add(Instantiate(redDotPrefab, pos, Quaternion.identity));
 
                         AngleStart = AngleFin;
                         blueCount = 0;

@@ -139,17 +139,16 @@ public class ScreenTouchScript : MonoBehaviour
                 positionData.Add(particlesPosition);
                 blueCount++;
                 // A zero vector means the stroke has no reference direction yet. The first sample
-                // only sets it and returns without an angle test.
+                // only sets it, without an angle test.
                 if (_vectorStart == Vector2.zero)
                 {
                     _vectorStart = FindVector(startPos, finPos);
                     startPos = finPos;
-                    return;
                 }
                 else
                 {
                     _vectorFin = FindVector(startPos, finPos);
-                    // This is safe because the first sample returned early, so at least two
+                    // This is safe because the first sample took the branch above, so at least two
                     // positions are stored. The corner dot goes at the sample before the current
                     // one.
                     Vector3 _previousPoint = positionData[positionData.Count - 2];
@@ -172,9 +171,9 @@ public class ScreenTouchScript : MonoBehaviour
                         {
                             poleAngle = 360f - poleAngle;
                         }
+                        redBalls.Add(Instantiate(redDotPrefab, _previousPoint, Quaternion.identity));
                         DirectionDetect(poleAngle);
                         _vectorStart = _vectorFin;
-                        redBalls.Add(Instantiate(redDotPrefab, _previousPoint, Quaternion.identity));
                         AngleStart = AngleFin;
                         blueCount = 0;
                     }
@@ -182,7 +181,7 @@ public class ScreenTouchScript : MonoBehaviour
                 startPos = finPos;
             }
         }
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && isTouched)
         {
             particle.GetComponent<ParticleSystem>().Stop();
             isTouched = false;

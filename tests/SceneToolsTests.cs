@@ -186,6 +186,14 @@ public class SceneToolsTests
 
     static readonly Vector2[] V = { new Vector2(400, 600), new Vector2(600, 200), new Vector2(800, 600) };
     static readonly Vector2[] RightStepRight = { new Vector2(200, 300), new Vector2(300, 300), new Vector2(300, 320), new Vector2(400, 320) };
+    // Two corners whose legs both read R: the first corner's dot goes, the start dot stays.
+    static readonly Vector2[] RightRightDown = { new Vector2(200, 200), new Vector2(400, 200), new Vector2(400, 220), new Vector2(600, 220), new Vector2(600, 120) };
+
+    static bool RedDotAt(Vector2 screen)
+    {
+        Vector2 at = Camera.main.ScreenToWorldPoint(screen);
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name == "RedDotPrefab(Clone)" && (Vector2)t.position == at);
+    }
 
     [Fact]
     public void MouseGesture_VStrokeShowsV0_TapNamesNothing_EqualTokensMerge()
@@ -201,6 +209,17 @@ public class SceneToolsTests
         MouseStroke(RightStepRight);
         Assert.Equal("_R_R", s.gestDir);
         Assert.Equal(new[] { "R" }, s.gestDirections);
+        MouseStroke(RightRightDown);
+        Assert.Equal(new[] { "R", "Dn" }, s.gestDirections);
+        Assert.True(RedDotAt(RightRightDown[0]));
+        // Released in the frame that takes the first sample.
+        Input.FeedMousePosition(new Vector2(400, 300));
+        Input.FeedMouseButton(0, true);
+        Engine.Step();
+        Input.FeedMousePosition(new Vector2(420, 300));
+        Input.FeedMouseButton(0, false);
+        Engine.Step();
+        Assert.Equal("_R", s.gestDir);
         Assert.False(TestHost.Printed("[error]"));
     }
 
@@ -218,6 +237,9 @@ public class SceneToolsTests
         TouchStroke(RightStepRight);
         Assert.Equal("_R_R", s.gestDir);
         Assert.Equal(new[] { "R" }, s.gestDirections);
+        TouchStroke(RightRightDown);
+        Assert.Equal(new[] { "R", "Dn" }, s.gestDirections);
+        Assert.True(RedDotAt(RightRightDown[0]));
         Assert.False(TestHost.Printed("[error]"));
     }
 
