@@ -57,6 +57,11 @@ namespace OBTAVEL
             SceneLoader.OnLoadProgressChange += OnLoadProgressChange;
         }
 
+        void OnDisable()
+        {
+            SceneLoader.OnLoadProgressChange -= OnLoadProgressChange;
+        }
+
         public static void FadeScreen(float target_alpha, float duration, Action callback)
         {
             // With no fade agent the callback still runs at once, so callers always continue.

@@ -43,8 +43,10 @@ namespace OBTAVEL
         /// <returns> Была ли уже добавлена данная функция </returns>
         public static bool Contains(Action action)
         {
-            // Reads the queue without taking the lock.
-            return _executionQueue.Contains(action);
+            lock (_executionQueue)
+            {
+                return _executionQueue.Contains(action);
+            }
         }
     }
 }
