@@ -33,17 +33,15 @@ namespace OBTAVEL.ADS
 
         public static bool operator ==(AdSize s1, AdSize s2)
         {
-            AdSize p = (AdSize)s1;
-            AdSize q = (AdSize)s2;
             //return true if type and references are identicle
-            if (ReferenceEquals(p, q))
+            if (ReferenceEquals(s1, s2))
             {
                 return true;
             }
             //validate desired types are not null
-            if (ReferenceEquals(p, null) || ReferenceEquals(q, null))
+            if (ReferenceEquals(s1, null) || ReferenceEquals(s2, null))
                 return false;
-            return p.w == q.w && p.h == q.h;
+            return s1.w == s2.w && s1.h == s2.h;
         }
 
         public static bool operator !=(AdSize s1, AdSize s2)

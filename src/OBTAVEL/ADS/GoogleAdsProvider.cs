@@ -64,9 +64,9 @@ namespace OBTAVEL.ADS {
 		/// </summary>
 		private string[] necessary_params = new string[3]
 		{
-			"GOOGLEADS_BANNER_ID",
-			"GOOGLEADS_INTERSTITIAL_ID",
-			"GOOGLEADS_REWARDED_ID"
+			banner_param,
+			interstitial_param,
+			rewarded_param
 		};
 
 		private AdNetwork net = AdNetwork.GoogleAds;
@@ -127,7 +127,7 @@ namespace OBTAVEL.ADS {
 
 		protected void LogMessage(string message, bool error = false) {
 			if (this.OnMessageLogged != null) {
-				this.OnMessageLogged(base.GetType().ToString() + " " + message, error);
+				this.OnMessageLogged(GetType().ToString() + " " + message, error);
 			}
 		}
 
@@ -151,15 +151,15 @@ namespace OBTAVEL.ADS {
 		}
 
 		protected virtual string GetBannerParam() {
-			return "GOOGLEADS_BANNER_ID";
+			return banner_param;
 		}
 
 		protected virtual string GetInterstitialParam() {
-			return "GOOGLEADS_INTERSTITIAL_ID";
+			return interstitial_param;
 		}
 
 		private string GetRewardedParam() {
-			return "GOOGLEADS_REWARDED_ID";
+			return rewarded_param;
 		}
 
 		public virtual string[] GetNecessaryParams() {
@@ -333,7 +333,7 @@ namespace OBTAVEL.ADS {
 		}
 
 		public void RefreshBannerAd(AdPosition ad_pos_obtavel, AdSize ad_size_obtavel) {
-			bool flag = false;
+			bool size_changed = false;
 			GoogleMobileAds.Api.AdPosition adPosition = ConvertAdPosition(ad_pos_obtavel);
 			if (this.banner_position != adPosition) {
 				this.LogMessage("Repositioning Ad");
@@ -348,11 +348,11 @@ namespace OBTAVEL.ADS {
 			if (this.banner_size.Width != adSize.Width || this.banner_size.Height != adSize.Height) {
 				this.LogMessage($"Resizing Ad banner_size = {this.banner_size.Width}:{this.banner_size.Height} new_size = {adSize.Width}:{adSize.Height}");
 				this.banner_size = adSize;
-				flag = true;
+				size_changed = true;
 			}
 			// A size change forces a new banner through BannerReadyChanged(false, true). A
 			// position change is applied in place without reloading.
-			if (flag) {
+			if (size_changed) {
 				this.BannerReadyChanged(false, true);
 			}
 		}
@@ -395,14 +395,14 @@ namespace OBTAVEL.ADS {
 		/// interval has passed. Otherwise it schedules one retry after request_interval.
 		/// </summary>
 		protected void BannerReadyChanged(bool ready, bool force_load = false) {
-			bool flag = this.banner_ready;
+			bool was_ready = this.banner_ready;
 			this.banner_ready = ready;
 			this.banner_loading = false;
 			if (!ready) {
 				DelayedCallHandler.StopDelayedCall(this.delayed_load_banner);
 				// The interval is only enforced between consecutive failures; losing a ready
 				// banner reloads without waiting.
-				if (force_load || flag || this.CanRequestAd(this.last_banner_request)) {
+				if (force_load || was_ready || this.CanRequestAd(this.last_banner_request)) {
 					this.LoadBanner(false);
 				}
 				else {
@@ -446,9 +446,8 @@ namespace OBTAVEL.ADS {
 						this.interstitial.OnAdOpening += this.HandleInterstitialOpened;
 						this.interstitial.OnAdClosed += this.HandleInterstitialClosed;
 						this.interstitial.OnAdLeavingApplication += this.HandleInterstitialLeftApplication;
-						GoogleMobileAds.Api.AdRequest.Builder builder = this.createAdRequest();
 						try {
-							this.interstitial.LoadAd(builder.Build());
+							this.interstitial.LoadAd(this.createAdRequest().Build());
 						}
 						catch (Exception ex) {
 							this.LogMessage("RequestInterstitial exception: " + ex.Message, true);
@@ -494,12 +493,12 @@ namespace OBTAVEL.ADS {
 		/// interstitial counts as losing a ready ad, so the next one is requested at once.
 		/// </summary>
 		protected void InterstitialReadyChanged(bool ready) {
-			bool flag = this.interstitial_ready;
+			bool was_ready = this.interstitial_ready;
 			this.interstitial_ready = ready;
 			this.interstitial_loading = false;
 			if (!ready) {
 				DelayedCallHandler.StopDelayedCall(this.delayed_load_interstitial);
-				if (flag || this.CanRequestAd(this.last_interstitial_request)) {
+				if (was_ready || this.CanRequestAd(this.last_interstitial_request)) {
 					this.LoadInterstitial(false);
 				}
 				else {
@@ -548,9 +547,8 @@ namespace OBTAVEL.ADS {
 					this.LogMessage("Requesting rewarded");
 					this.last_rewarded_request = Time.time;
 					this.rewarded_loading = true;
-					GoogleMobileAds.Api.AdRequest.Builder builder = this.createAdRequest();
 					try {
-						this.rewardBasedVideo.LoadAd(builder.Build(), rewardedID);
+						this.rewardBasedVideo.LoadAd(this.createAdRequest().Build(), rewardedID);
 					}
 					catch (Exception ex) {
 						this.LogMessage("RequestRewardedAd exception: " + ex.Message, true);
@@ -584,12 +582,12 @@ namespace OBTAVEL.ADS {
 		/// because the ad was ready.
 		/// </summary>
 		protected void RewardedReadyChanged(bool ready) {
-			bool flag = this.rewarded_ready;
+			bool was_ready = this.rewarded_ready;
 			this.rewarded_ready = ready;
 			this.rewarded_loading = false;
 			if (!ready) {
 				DelayedCallHandler.StopDelayedCall(this.delayed_load_rewarded);
-				if (flag || this.CanRequestAd(this.last_rewarded_request)) {
+				if (was_ready || this.CanRequestAd(this.last_rewarded_request)) {
 					this.LoadRewardedVideoAd(false);
 				}
 				else {

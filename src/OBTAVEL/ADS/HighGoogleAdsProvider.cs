@@ -13,8 +13,8 @@ namespace OBTAVEL.ADS {
 
 		private string[] necessary_params = new string[2]
 		{
-			"HIGHGAD_BANNER_ID",
-			"HIGHGAD_INTERSTITIAL_ID"
+			banner_param,
+			interstitial_param
 		};
 
 		private AdNetwork net = AdNetwork.HighGAD;
@@ -24,11 +24,11 @@ namespace OBTAVEL.ADS {
 		}
 
 		protected override string GetBannerParam() {
-			return "HIGHGAD_BANNER_ID";
+			return banner_param;
 		}
 
 		protected override string GetInterstitialParam() {
-			return "HIGHGAD_INTERSTITIAL_ID";
+			return interstitial_param;
 		}
 
 		public override string[] GetNecessaryParams() {

@@ -14,8 +14,8 @@ namespace OBTAVEL.ADS {
 
 		private string[] necessary_params = new string[2]
 		{
-			"HOMEADS_BANNER_ID",
-			"HOMEADS_INTERSTITIAL_ID"
+			banner_param,
+			interstitial_param
 		};
 
 		private AdNetwork net = AdNetwork.HomeAds;
@@ -25,11 +25,11 @@ namespace OBTAVEL.ADS {
 		}
 
 		protected override string GetBannerParam() {
-			return "HOMEADS_BANNER_ID";
+			return banner_param;
 		}
 
 		protected override string GetInterstitialParam() {
-			return "HOMEADS_INTERSTITIAL_ID";
+			return interstitial_param;
 		}
 
 		public override string[] GetNecessaryParams() {

@@ -13,8 +13,8 @@ namespace OBTAVEL.ADS {
 
 		private string[] necessary_params = new string[2]
 		{
-			"MIDGAD_BANNER_ID",
-			"MIDGAD_INTERSTITIAL_ID"
+			banner_param,
+			interstitial_param
 		};
 
 		private AdNetwork net = AdNetwork.MidGAD;
@@ -24,11 +24,11 @@ namespace OBTAVEL.ADS {
 		}
 
 		protected override string GetBannerParam() {
-			return "MIDGAD_BANNER_ID";
+			return banner_param;
 		}
 
 		protected override string GetInterstitialParam() {
-			return "MIDGAD_INTERSTITIAL_ID";
+			return interstitial_param;
 		}
 
 		public override string[] GetNecessaryParams() {

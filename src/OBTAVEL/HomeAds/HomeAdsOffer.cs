@@ -21,14 +21,12 @@ namespace OBTAVEL.HomeAds
         protected override bool ExtraConditions(Scenes current_scene, Scenes target_scene)
         {
             // Adds no conditions of its own; only the base checks apply.
-            bool result = true;
-
-            return result && base.ExtraConditions(current_scene, target_scene);
+            return base.ExtraConditions(current_scene, target_scene);
         }
 
         public override Scenes OfferScene()
         {
-            return Scenes.HomeADSBox;
+            return home_ads_scene;
         }
 
         public override Scenes[] ScenesList()
