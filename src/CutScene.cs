@@ -169,7 +169,7 @@ public class CutScene : GameController
         // The count of saved players is keyed by the next scene's name; with no saved players, the
         // scene's own George and Pepa are used instead.
         var players_count = PlayerPrefs.GetInt(nextScene.ToString() + "_countPlayersSaved");
-        Vector2 startPos = (Vector2)GameObject.Find("StartPoint").transform.position;
+        Vector2 startPos = GameObject.Find("StartPoint").transform.position;
         if (players_count > 0)
         {
             int order = 0;

@@ -332,14 +332,14 @@ public class FinalScene : GameController
         int countPlayersSaved = PlayerPrefs.GetInt(nextLevel + "_countPlayersSaved");
         if (countPlayersSaved > 0)
         {
-            int lPo = 0;
+            int order = 0;
             for (int i = 0; i < countPlayersSaved; i++)
             {
                 
                 GameObject current = Resources.Load<GameObject>("Players/" + PlayerPrefs.GetString("lvl_" + nextLevel + i));
                 // Players are placed left of the start point, the first furthest: with 3 saved, x
                 // offsets are 3, 2, 1 times distanceBetweenPlayers.
-                GameObject newPlayer = Instantiate(current, new Vector3((startPoint.x - distanceBetweenPlayers * (countPlayersSaved - lPo)), startPoint.y), Quaternion.identity);
+                GameObject newPlayer = Instantiate(current, new Vector3((startPoint.x - distanceBetweenPlayers * (countPlayersSaved - order)), startPoint.y), Quaternion.identity);
                 newPlayer.name = current.name;
                 // The last saved player becomes the main player.
                 if (i == countPlayersSaved - 1)
@@ -348,10 +348,10 @@ public class FinalScene : GameController
                     mainPlayer = newPlayer.GetComponent<PlayerController>();
                 }
                 newPlayer.GetComponent<PlayerController>().amIInTrain = true;
-                newPlayer.GetComponent<PlayerController>().mySnakeNumber = lPo;
+                newPlayer.GetComponent<PlayerController>().mySnakeNumber = order;
                 newPlayer.GetComponent<PlayerController>().iAmFreeAndCanBeTaken = false;
                 list_TrainPlayers.Add(newPlayer.GetComponent<PlayerController>());
-                lPo++;
+                order++;
             }
         }
         else

@@ -275,9 +275,7 @@ public class ScreenTouchFingerScript : MonoBehaviour
     Vector2 FindCurrentPosition()
     {
         // No z is given, so the screen point uses depth 0. Only x and y are kept.
-        Vector2 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y));
-
-        return pos;
+        return Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y));
     }
 
     /// <summary>
@@ -285,9 +283,7 @@ public class ScreenTouchFingerScript : MonoBehaviour
     /// </summary>
     Vector2 FindVector(Vector2 vec1, Vector2 vec2)
     {
-        Vector2 vector = new Vector2(vec1.x - vec2.x, vec1.y - vec2.y);
-
-        return vector;
+        return new Vector2(vec1.x - vec2.x, vec1.y - vec2.y);
     }
 
 
@@ -297,46 +293,46 @@ public class ScreenTouchFingerScript : MonoBehaviour
     /// </summary>
     void DirectionDetect(float angle)
     {
-        string temp = "_";
+        string direction = "_";
         if((angle >= 338 && angle <= 360) || (angle >= 0 && angle < 22))
             {
-            temp = "R";
+            direction = "R";
         }
         else if (angle >= 22 && angle < 67)
         {
-            temp = "UpR";
+            direction = "UpR";
         } 
         else if (angle >= 67 && angle < 112)
         {
-            temp = "Up";
+            direction = "Up";
         }
         else if (angle >= 112 && angle < 157)
         {
-            temp = "UpL";
+            direction = "UpL";
         }
         else if (angle >= 157 && angle < 202)
         {
-            temp = "L";
+            direction = "L";
         } 
         else if (angle >= 202 && angle < 247)
         {
-            temp = "DnL";
+            direction = "DnL";
         } 
         else if (angle >= 247 && angle < 292)
         {
-            temp = "Dn";
+            direction = "Dn";
         } 
         else if (angle >= 292 && angle < 338)
         {
-            temp = "DnR";
+            direction = "DnR";
         }
      
 
-        gestDirections.Add(temp);
+        gestDirections.Add(direction);
 
         // gestDir is appended before duplicate removal, so it keeps repeats such as "_L_L" even
         // though gestDirections collapses them.
-        gestDir += "_" + temp;
+        gestDir += "_" + direction;
 
         if (gestDirections.Count > 1)
         {

@@ -119,7 +119,7 @@ public class ScreenTouchScript : MonoBehaviour
             startPos = FindCurrentPosition();
 
             //инстант партикла
-            particle =  Instantiate(particlePrefab, particlesPosition, Quaternion.identity) as GameObject;
+            particle =  Instantiate(particlePrefab, particlesPosition, Quaternion.identity);
             particle.GetComponent<ParticleSystem>().Play();
 
             //инстант красной точки
@@ -226,15 +226,13 @@ public class ScreenTouchScript : MonoBehaviour
     private Vector2 FindCurrentPosition()
     {
         // 50 is the depth in front of the camera used for the conversion.
-        Vector2 _currentPosition = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 50));
-        return _currentPosition;
+        return Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 50));
     }
     //находит вектор по координатам
     private Vector2 FindVector(Vector2 vec1, Vector2 vec2)
     {
         // Returns vec1 minus vec2, so the result points from the second point back to the first.
-        Vector2 _vec = new Vector2(vec1.x - vec2.x, vec1.y - vec2.y);
-        return _vec;
+        return new Vector2(vec1.x - vec2.x, vec1.y - vec2.y);
     }
     //определяет направления пути 
     private void DirectionDetect(float angle)

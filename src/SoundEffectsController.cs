@@ -174,9 +174,9 @@ public class SoundEffectsController : MonoBehaviour {
 		list_PlayQueue_SoundTrack.Add (soundTrack);
         
 		soundTrackNOW = soundTrack;
-		soundTrack.start_action += (ProcessingSound)soundStartEvent;
-		soundTrack.complete_action += (CompleteSound)soundCompleteEvent;
-		soundTrack.destroy_action += (DestroySound)soundDestroyEvent;
+		soundTrack.start_action += soundStartEvent;
+		soundTrack.complete_action += soundCompleteEvent;
+		soundTrack.destroy_action += soundDestroyEvent;
 
         // Offset 0 starts from the beginning.
         if (timePosition > 0)

@@ -149,8 +149,8 @@ public class StaticParams : MonoBehaviour {
     {
         // Every object whose name contains "AutoFade", inactive ones included, is reactivated and
         // faded with the new overlay; each must carry an Image.
-        GameObject[] ssss = Helpers.FindAll("AutoFade");
-        foreach (GameObject s in ssss)
+        GameObject[] fadeObjects = Helpers.FindAll("AutoFade");
+        foreach (GameObject s in fadeObjects)
         {
             s.SetActive(true);
         }
@@ -169,7 +169,7 @@ public class StaticParams : MonoBehaviour {
             _a = Mathf.MoveTowards(_a, 255, Time.deltaTime *220);
 
             sr.color = new Color32((byte)sr.color.r, (byte)sr.color.g, (byte)sr.color.b, (byte)_a);
-            foreach (GameObject g in ssss)
+            foreach (GameObject g in fadeObjects)
             {
                 g.GetComponent<Image>().color = new Color32((byte)sr.color.r, (byte)sr.color.g, (byte)sr.color.b, (byte)_a);
             }
@@ -396,14 +396,14 @@ public class StaticParams : MonoBehaviour {
         float _a = sprites[0].color.a;
         do
         {
-            _a = Mathf.MoveTowards(_a, (float)_colorTarget_a, Time.deltaTime);
+            _a = Mathf.MoveTowards(_a, _colorTarget_a, Time.deltaTime);
             foreach (SpriteRenderer s in sprites)
             {
                 s.color = new Color(s.color.r, s.color.g, s.color.b, _a);
             }
             yield return new WaitForEndOfFrame();
         }
-        while (_a != (float)_colorTarget_a);
+        while (_a != _colorTarget_a);
 
 
     }
@@ -418,8 +418,8 @@ public class StaticParams : MonoBehaviour {
     /// </summary>
     public static int[] GenerateRandomMas(int _max)
     {
-        System.Random _mass = new System.Random();
-        return Enumerable.Range(0, _max).OrderBy(n => _mass.Next()).ToArray();
+        System.Random _random = new System.Random();
+        return Enumerable.Range(0, _max).OrderBy(n => _random.Next()).ToArray();
 
     }
 }
