@@ -47,7 +47,7 @@ namespace OBTAVEL
 		private static void LogGoogleAnalyticsEvent(AnalyticsEvents _event, string _message)
 		{
 			string _category, _action;
-			string _lable = string.Empty;
+			string _label = string.Empty;
 			int _value = 0;
 			
 			// In C# the position of default among the cases does not matter. It sends the event
@@ -111,7 +111,7 @@ namespace OBTAVEL
 			// and the value always 0.
 			if (!string.IsNullOrEmpty(_category) && !string.IsNullOrEmpty(_action))
 			{
-				GoogleAnalytics.LogEvent(_category, _action, _lable, _value);
+				GoogleAnalytics.LogEvent(_category, _action, _label, _value);
 			}
 			else
 			{

@@ -114,9 +114,7 @@ namespace OBTAVEL
                 // paused.
                 audio.stream.IgnorePause(graph.GetTimeUpdateMode() == DirectorUpdateMode.UnscaledGameTime);
 
-                ScriptPlayable<AudioPlayBehaviour> scriptPlayable = ScriptPlayable<AudioPlayBehaviour>.Create(graph, audio);
-
-                return scriptPlayable;
+                return ScriptPlayable<AudioPlayBehaviour>.Create(graph, audio);
             }
 
             public override string VisibleName()
@@ -161,9 +159,7 @@ namespace OBTAVEL
 
                 audio.stream.IgnorePause(graph.GetTimeUpdateMode() == DirectorUpdateMode.UnscaledGameTime);
 
-                ScriptPlayable<AudioPlayBehaviour> scriptPlayable = ScriptPlayable<AudioPlayBehaviour>.Create(graph, audio);
-
-                return scriptPlayable;
+                return ScriptPlayable<AudioPlayBehaviour>.Create(graph, audio);
             }
 
             public override string VisibleName()

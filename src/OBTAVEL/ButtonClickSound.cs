@@ -16,7 +16,7 @@ namespace OBTAVEL
             Button b = GetComponent<Button>();
             if (b)
             {
-                b.onClick.AddListener(PlayOnCLick);
+                b.onClick.AddListener(PlayOnClick);
                 return;
             }
 
@@ -24,13 +24,13 @@ namespace OBTAVEL
             if (t)
             {
                 // Toggles sound on every value change, whether it is switched on or off.
-                t.onValueChanged.AddListener((bool param) => { PlayOnCLick(); });
+                t.onValueChanged.AddListener((bool param) => { PlayOnClick(); });
                 return;
             }
         }
 
         //  Prepared to Events
-        void PlayOnCLick()
+        void PlayOnClick()
         {
             if (enabled)
             {

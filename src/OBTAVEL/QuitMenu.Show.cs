@@ -9,7 +9,7 @@ namespace OBTAVEL
         /// Opens the menu when it is closed and closes it when it is open: the panel slides from
         /// MenuShift to its place (or back) while the backdrop fades to TargetAlpha (or to 0),
         /// in unscaled time so it works during a pause. A call while the menu is moving is
-        /// ignored; fb ends the move.
+        /// ignored; OnMenuMoved ends the move.
         /// </summary>
         void ShowMenu()
         {
@@ -34,7 +34,7 @@ namespace OBTAVEL
             seq = DOTween.Sequence();
             seq.Append(QuitMenuPanel.DOLocalMove(panel_target, AnimationDuration));
             seq.Join(BackPanel.DOFade(back_target, AnimationDuration));
-            seq.SetUpdate(true).OnComplete(fb);
+            seq.SetUpdate(true).OnComplete(OnMenuMoved);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace OBTAVEL
         /// Tween completion callback: ends the move and hides the backdrop only when the menu ended
         /// up closed.
         /// </summary>
-        void fb()
+        void OnMenuMoved()
         {
             isMoving = false;
 

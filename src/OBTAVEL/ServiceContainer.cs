@@ -30,8 +30,7 @@ namespace OBTAVEL
         public static GameObject Instantiate(GameObject prefab)
         {
             CheckContainer();
-            var obj = GameObject.Instantiate(prefab, container.transform, false);
-            return obj;
+            return GameObject.Instantiate(prefab, container.transform, false);
         }
 
         public static GameObject InstantiateUI(GameObject prefab, bool add_beginning = false)

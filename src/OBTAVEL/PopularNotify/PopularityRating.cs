@@ -169,7 +169,7 @@ namespace OBTAVEL.PopularNotify
                 FindAllInstalledApps();
                 InitLocalRatingPosition();
                 CancelSelfNotifications();
-                СheckOtherLocalRatingModules();
+                CheckOtherLocalRatingModules();
 
                 // The style must be set before BuildNotifications.
                 SetNotificationStyle(default_notify_style, default_notify_background_res);
@@ -347,7 +347,7 @@ namespace OBTAVEL.PopularNotify
         /// <summary>
         /// Проверка других локальных модулей Рейтинга
         /// </summary>
-        public virtual PopularityRating СheckOtherLocalRatingModules() { return this; }
+        public virtual PopularityRating CheckOtherLocalRatingModules() { return this; }
 
 
         /// <summary>
