@@ -62,7 +62,6 @@ public class AdsTests
         return Engine.Printed.FindAll(line => line.Contains(part)).Count;
     }
 
-    // Job 1
     [Fact]
     public void Ads_BootInitialisesWhenReadyAndServesBannerInterstitialAndRewarded()
     {
@@ -243,7 +242,6 @@ public class AdsTests
         AdEventsListener.OnAdEvent -= onEvent;
     }
 
-    // Job 2
     [Fact]
     public void Providers_MadeFromSettingsIdsServeInOrderAndReportToInterop()
     {
@@ -381,7 +379,6 @@ public class AdsTests
         Assert.True(Math.Abs(v.x - x) < 1e-3f && Math.Abs(v.y - y) < 1e-3f, v.x + ", " + v.y);
     }
 
-    // Job 3
     [Fact]
     public void BannerCollider_CoversShownBannerAndShrinksWhenHidden()
     {
@@ -472,7 +469,6 @@ public class AdsTests
         }
     }
 
-    // Job 4
     [Fact]
     public void HomeAds_LeavingFinalGoesToHomeAdsBoxThenShowsHomeInterstitial()
     {
@@ -528,7 +524,6 @@ public class AdsTests
         Assert.False(HomeAdsBaseOffer.isHomeInterstitialReady);
     }
 
-    // Job 5
     [Fact]
     public void PurchaseButton_UnpaidKeepsAdsPaidTurnsThemOffAndHidesButton()
     {
@@ -579,7 +574,6 @@ public class AdsTests
         }
     }
 
-    // Job 6
     [Fact]
     public void Analytics_ScreenReachesBothServices()
     {

@@ -94,7 +94,7 @@ public class FrameworkTests : IDisposable
         Engine.Step();
     }
 
-    // 1. Scene switching
+    // Scene switching
     [Fact]
     public void GoToSceneButtonSwitchesThroughFadeAndLoadingViews()
     {
@@ -178,7 +178,7 @@ public class FrameworkTests : IDisposable
         Assert.Equal(Scenes.Final, SceneLoader.GetCurrentScene());
     }
 
-    // 2. Pause and dialogs
+    // Pause and dialogs
     [Fact]
     public void PauseButtonsEscapeAndBlockerDrivePausePanel()
     {
@@ -270,7 +270,7 @@ public class FrameworkTests : IDisposable
         Assert.Equal(new[] { true, false }, locks);
     }
 
-    // 3. Quit menu
+    // Quit menu
     [Fact]
     public void EscapeOpensQuitMenuCancelClosesOkQuits()
     {
@@ -307,7 +307,7 @@ public class FrameworkTests : IDisposable
         Assert.True(TestHost.Printed("[app] Quit"));
     }
 
-    // 4. Sound settings and clicks
+    // Sound settings and clicks
     static Toggle AudioToggle(string name, AudioToggle.Toggles type)
     {
         var toggle = UI(name).AddComponent<Toggle>();
@@ -368,7 +368,7 @@ public class FrameworkTests : IDisposable
         Assert.False(TestHost.Printed("[device] Vibrate"));
     }
 
-    // 5. Timeline audio
+    // Timeline audio
     static void SetPitch(AudioPlayAsset asset, float pitch)
     {
         typeof(OBTAVEL.Audio.AudioHandler).GetField("pitch", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -433,7 +433,7 @@ public class FrameworkTests : IDisposable
         Assert.False(TestHost.Printed("[audio] Play"));
     }
 
-    // 6. Small parts
+    // Small parts
     [Fact]
     public void OpenUrlClickCentresPivotAndStoreKitText()
     {
@@ -530,7 +530,7 @@ public class FrameworkTests : IDisposable
         Assert.Equal(4, n);
     }
 
-    // 7. Start-up
+    // Start-up
     [Fact]
     public void BootRunsEveryAwakeStaticOnceBeforeFirstScene()
     {

@@ -95,7 +95,6 @@ public class SceneTests
         return UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name.StartsWith(prefix));
     }
 
-    // Job 1
     [Fact]
     public void MainMenuPlaysMusicThenPepaSaysHerPhrasesInTurn()
     {
@@ -120,7 +119,6 @@ public class SceneTests
         Assert.False(pepa.GetBool("IdleTalking"));
     }
 
-    // Job 2
     [Fact]
     public void CutSceneWalksTheTrainScaresTheTeacherAndLeaves()
     {
@@ -176,7 +174,6 @@ public class SceneTests
         Assert.False(TestHost.Printed("[audio] Play dydka"));
     }
 
-    // Job 3
     [Fact]
     public void FinalScenePlaysTheShowAndReturnsToTheMenu()
     {
@@ -217,7 +214,7 @@ public class SceneTests
         Assert.True(TestHost.Printed("[scene] Loaded MainMenu"));
     }
 
-    // Jobs 3 and 5: with sounds off the trombone, laughter, screams and dudkas stay silent.
+    // With sounds off the trombone, laughter, screams and dudkas stay silent.
     [Fact]
     public void SoundsOffKeepTheFinalSilentButTheShowRuns()
     {
@@ -232,7 +229,6 @@ public class SceneTests
         Assert.False(TestHost.Printed("[audio] Play"));
     }
 
-    // Job 4
     [Fact]
     public void PlayerWalksItsQueueFacingItsTarget()
     {
@@ -329,7 +325,7 @@ public class SceneTests
         Assert.False(pc.animPlayer.GetBool("IdleTalking"));
     }
 
-    // Jobs 4 and 5: touching a chained player kicks it and those behind it out; it runs off, then is free.
+    // Touching a chained player kicks it and those behind it out; it runs off, then is free.
     [Fact]
     public void SelfKickSendsThePlayersBehindOffUntilTheirRunEnds()
     {
@@ -429,7 +425,7 @@ public class SceneTests
         Assert.Equal(2, Count("[scene] Loaded Scene5_1"));
     }
 
-    // Jobs 4 and 5: turn points turn the train (TurnPoint3 only after another turn) and the train follows.
+    // Turn points turn the train (TurnPoint3 only after another turn) and the train follows.
     [Fact]
     public void TurnPointsTurnTheTrainAndTheChainFollows()
     {
@@ -457,7 +453,7 @@ public class SceneTests
         Assert.InRange(pepa.transform.position.x - george.transform.position.x, 1.5f, 2.1f);
     }
 
-    // Job 5: a free player the main player reaches joins the tail; DoorEnterCollider marks the entry.
+    // A free player the main player reaches joins the tail; DoorEnterCollider marks the entry.
     [Fact]
     public void FreePlayerJoinsTheTailWhenReached()
     {
@@ -482,7 +478,7 @@ public class SceneTests
         Assert.True(CutScene.entered);
     }
 
-    // Job 5: the exit saves the train under the keys LoadPlayers reads; the main player's exit wins.
+    // The exit saves the train under the keys LoadPlayers reads; the main player's exit wins.
     [Fact]
     public void ExitSavesTheTrainForTheNextSceneAndTheMainPlayersExitWins()
     {
@@ -507,7 +503,7 @@ public class SceneTests
         Assert.True(train[1].isMainPlayer && train[1] != Find("Pepa"));
     }
 
-    // Job 5: LayerWork sorts the scene's layer workers by height as LayerController does.
+    // LayerWork sorts the scene's layer workers by height as LayerController does.
     [Fact]
     public void LayerWorkOrdersSpritesByHeight()
     {
@@ -528,7 +524,7 @@ public class SceneTests
             + GameObject.Find("George").GetComponent<SpriteRenderer>().sortingOrder);
     }
 
-    // Job 4: Sit, UseFunElementAction, PlaySFX (sounds on only), CheckAnim, CallAnimEnded.
+    // Sit, UseFunElementAction, PlaySFX (sounds on only), CheckAnim, CallAnimEnded.
     [Fact]
     public void PlayerSitsPlaysElementsSoundsAndAnimationChecks()
     {

@@ -67,7 +67,6 @@ public class SceneToolsTests
         return OBTAVEL.LocalizationManager.GetSound(clip).GetHashCode();
     }
 
-    // Job 6
     [Fact]
     public void VoiceQueue_SecondClipWaitsForFirstToEndThenPlays()
     {
@@ -142,7 +141,6 @@ public class SceneToolsTests
         Assert.True(TestHost.Printed("[scene] Loaded Scene5_1"));
     }
 
-    // Jobs 7 and 8
     static void MouseStroke(params Vector2[] pts)
     {
         Input.FeedMousePosition(pts[0]);
@@ -243,7 +241,6 @@ public class SceneToolsTests
         Assert.False(TestHost.Printed("[error]"));
     }
 
-    // Job 9
     [Fact]
     public void DepthSorting_LowerDrawsOnTop_NoAccumulation_DefaultRestored()
     {
@@ -273,7 +270,6 @@ public class SceneToolsTests
         Assert.Equal(3, r[0].sortingOrder);
     }
 
-    // Job 10
     [Fact]
     public void Camera_FollowsEachWalkDirectionWithinLimits()
     {
@@ -329,7 +325,6 @@ public class SceneToolsTests
         Assert.True(Mathf.Abs(panel.transform.position.x - edge.x) < 0.01f);
     }
 
-    // Job 11
     [Fact]
     public void ScorePopup_RisesFliesToCounterShrinksAndGoes_ScoreAddedAndBloomed()
     {
@@ -365,7 +360,6 @@ public class SceneToolsTests
         Assert.Equal("2/5", ct.text);
     }
 
-    // Job 12
     [Fact]
     public void InputMethod_ByNameAndWithout_AndAnimCheck()
     {

@@ -38,7 +38,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void GameServices_Job()
+    public void GameServices_SignedInReportsScoreAndProgressAndShowsUI()
     {
         var scores = new List<string>();
         var progress = new List<string>();
@@ -155,7 +155,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void PopularityData_Job()
+    public void PopularityData_LocalOrBundledDataReportsOnTheNextFrame()
     {
         Drain();
         var ratings = new List<PopularityRating>();
@@ -325,7 +325,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void RateMe_Job()
+    public void RateMe_PositiveStarRatesAfterASecondAndGoesOnToTheTarget()
     {
         BootRateMe();
         ShowRateScene();
